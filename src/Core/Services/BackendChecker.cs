@@ -41,23 +41,23 @@ namespace Gml.Launcher.Core.Services
         /// If the call throws TaskCanceledException or HttpRequestException, the error goes to
         /// Sentry and the console and the result is false.
         /// </summary>
-        public Task<bool> BackendIsActive()
+        public async Task<bool> BackendIsActive()
         {
             try
             {
-                return GmlClientManager.CheckApiAsync(_manager.HostUri.ToString());
+                return await GmlClientManager.CheckApiAsync(_manager.HostUri.ToString());
             }
             catch (TaskCanceledException ex)
             {
                 SentrySdk.CaptureException(ex);
                 Console.WriteLine(ex);
-                return Task.FromResult(false);
+                return false;
             }
             catch (HttpRequestException ex)
             {
                 SentrySdk.CaptureException(ex);
                 Console.WriteLine(ex);
-                return Task.FromResult(false);
+                return false;
             }
         }
     }

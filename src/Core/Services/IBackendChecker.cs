@@ -1,0 +1,10 @@
+namespace Gml.Launcher.Core.Services;
+
+/// <summary>
+/// Backend availability service
+/// </summary>
+public interface IBackendChecker
+{
+    bool IsOffline { get; }
+    Task UpdateBackendStatus();
+}
