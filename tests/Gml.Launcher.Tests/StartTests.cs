@@ -22,6 +22,6 @@ public class StartTests
         var window = Assert.IsType<MainWindow>(desktop.MainWindow);
         var viewModel = Assert.IsType<MainWindowViewModel>(window.DataContext);
         await TestApp.WaitFor(() => window.GetVisualDescendants().OfType<LoginPageView>().Any());
-        Assert.False(Assert.IsType<LoginPageViewModel>(viewModel.Router.GetCurrentViewModel()).CanCancel);
+        Assert.False(Assert.IsType<LoginPageViewModel>(Assert.Single(viewModel.Router.NavigationStack)).CanCancel);
     }
 }
