@@ -55,7 +55,6 @@ public class SplashScreenViewModel : ReactiveObject
     /// </summary>
     public async Task InitializeAsync()
     {
-        Time = DateTime.Now.ToString("HH:mm");
         Status = _localizationService.GetString("CheckingBackend");
         IsVisible = true;
 
