@@ -8,45 +8,45 @@ namespace Gml.Launcher.Core.Services
     /// </summary>
     public class AccountsService : IAccountsService
     {
-        private IStorageService sv;
+        private IStorageService _storage;
 
         public AccountsService(IStorageService storage)
         {
-            sv = storage;
+            _storage = storage;
         }
 
         public async Task<List<AuthLauncherUser>> GetAccountsAsync()
         {
             // A null result from storage becomes a new empty list, so callers can always add to
             // it.
-            return await sv.GetAsync<List<AuthLauncherUser>>("SavedAccounts") ?? [];
+            return await _storage.GetAsync<List<AuthLauncherUser>>("SavedAccounts") ?? [];
         }
 
         public async Task SaveOrUpdateAccountAsync(AuthLauncherUser account)
         {
-            var a = await GetAccountsAsync();
+            var accounts = await GetAccountsAsync();
             // Replacing every entry with the same Uuid keeps one entry per account, and the
             // updated one moves to the end.
-            a.RemoveAll(c => c.Uuid == account.Uuid);
+            accounts.RemoveAll(c => c.Uuid == account.Uuid);
 
-            a.Add(account);
+            accounts.Add(account);
 
-            await sv.SetAsync("SavedAccounts", a);
+            await _storage.SetAsync("SavedAccounts", accounts);
         }
 
         public async Task RemoveAccountAsync(string uuid)
         {
-            var a = await GetAccountsAsync();
+            var accounts = await GetAccountsAsync();
             // Storage is rewritten only when an entry was removed.
-            if (a.RemoveAll(c => c.Uuid == uuid) > 0)
+            if (accounts.RemoveAll(c => c.Uuid == uuid) > 0)
             {
-                await sv.SetAsync("SavedAccounts", a);
+                await _storage.SetAsync("SavedAccounts", accounts);
             }
         }
 
         public Task SetActiveAccountAsync(AuthLauncherUser account)
         {
-            return sv.SetAsync("UserInfo", account);
+            return _storage.SetAsync("UserInfo", account);
         }
     }
 }
